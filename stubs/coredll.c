@@ -260,13 +260,11 @@ int CloseHandle(void *handle) { return handle != NULL; }
 /* ---- what the common class asks of the OS ---- */
 #define SPI_GETPLATFORMTYPE 257
 /* A plain CE device, not a Windows Mobile one. */
-int SystemParametersInfo(unsigned action, unsigned size, uint16_t *buffer, unsigned winIni)
+int SystemParametersInfo(unsigned action, unsigned size, char *buffer, unsigned winIni)
 {
-    const char *platform = "CEDevice";
-    if (action != SPI_GETPLATFORMTYPE || !buffer || size < 2 * (strlen(platform) + 1))
+    if (action != SPI_GETPLATFORMTYPE || !buffer || size < sizeof "CEDevice")
         return 0;
-    for (size_t i = 0; i <= strlen(platform); i++)
-        buffer[i] = (uint16_t)platform[i];
+    strcpy(buffer, "CEDevice");
     return 1;
 }
 
