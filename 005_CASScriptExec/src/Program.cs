@@ -220,6 +220,7 @@ namespace CASScriptExec
                         htCommonClass.PlayDebugSound("Unlock.wav");
                         htCommonClass.SetLASSStatus(0);
                         lst[nCnt] = "-99;";
+                        nReturnCode = 99;
                         break;
                 }
                 if (nReturnCode >= 0)
@@ -317,7 +318,7 @@ namespace CASScriptExec
             do
             {
                 smCommonClass.SendPreAnsSMtoHT();
-                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.todo");
+                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
                 sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
                 if (result60itemlist.Length > 0)
                 {
@@ -334,7 +335,7 @@ namespace CASScriptExec
                     File.Move(sec30itemlist[0], strScriptPath);
                     ScriptRun(strScriptPath);
                 }
-                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.todo");
+                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
                 sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
             } while (result60itemlist.Length > 0 || sec30itemlist.Length > 0);
 
