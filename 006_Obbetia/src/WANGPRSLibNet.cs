@@ -1861,9 +1861,9 @@ namespace Obbetia
                                 // Each record is read at a fixed stride of GetSize() bytes from
                                 // the start of the unmanaged copy. With the current field sizes
                                 // one record is 32 + 16 + 16 = 64 bytes, so the third record
-                                // starts at offset 128. The address is built from ToInt32(), which
-                                // assumes a 32-bit pointer.
-                                infos[i] = new WanOperatorInfo((WANGPRSLibNet.wan_OperatorInfo)Marshal.PtrToStructure(new IntPtr(ptr.ToInt32() + position), typeof(WANGPRSLibNet.wan_OperatorInfo)));
+                                // starts at offset 128. The address is built from ToInt64(), so it
+                                // holds a pointer of any width.
+                                infos[i] = new WanOperatorInfo((WANGPRSLibNet.wan_OperatorInfo)Marshal.PtrToStructure(new IntPtr(ptr.ToInt64() + position), typeof(WANGPRSLibNet.wan_OperatorInfo)));
                                 position += WANGPRSLibNet.wan_OperatorInfo.GetSize();
                             }
                             operatorInfos = infos;
