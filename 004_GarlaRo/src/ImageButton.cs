@@ -1,0 +1,9 @@
+using System.Windows.Forms;
+
+namespace GarlaRo
+{
+    /// <summary>Imageを表示するボタン</summary>
+    public class ImageButton : Button
+    {
+    }
+}
