@@ -7,6 +7,20 @@ export MONO_IOMAP=all
 name=$1
 shift || true
 [ -f "bin/$name.exe" ] || { echo "usage: $0 CASService|GalraRex|GarlaRo|CASScriptExec|VeltaDorExample|NFCExample|WANExample (build first: bash tests/run.sh)"; exit 2; }
+if [ "$name" = GalraRex ]; then
+    # The account file and the NFC settings ship in 003_GalraRex/data; they go where the
+    # program's constants point, when missing there.
+    constant() {
+        csharp -e "print(System.Reflection.Assembly.LoadFrom(\"bin/GalraRex.exe\").GetType(\"$1\").GetField(\"$2\").GetValue(null))" | tr '\\' /
+    }
+    for c in ObvaZa.AccountAccessClass:ACCOUNT_DATAFILE ElraTo.ClientIniAccessClass:NFCCONFIG_ROWINI; do
+        path=$(constant "${c%%:*}" "${c##*:}")
+        if [ ! -e "$path" ]; then
+            mkdir -p "$(dirname "$path")"
+            cp "003_GalraRex/data/$(basename "$path")" "$path"
+        fi
+    done
+fi
 if [ -n "$DISPLAY" ]; then
     exec mono "bin/$name.exe" "$@"
 fi

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
-using Obbetia.NFCLibNet;
+using Obbetia;
+using Api = Obbetia.NFCLibNet.Api;
 using RalsaRa;
 using ElraTo;
 
@@ -55,7 +56,7 @@ namespace CASNFCAccessClass
                         nUidLen = 0;
                         type = NFCAccessClass.MIFARE_STANDARD;
 
-                        if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == Api.OK)
+                        if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                         {
                             // Byte 3 of the card response is treated as the UID length: 4 means
                             // MIFARE Standard, 7 means Ultralight. Any other length keeps the
@@ -158,7 +159,7 @@ namespace CASNFCAccessClass
                             // an Ultralight card first gets a read using the MIFARE_ST READBLOCK
                             // and offsets; the Ultralight read below then overwrites the result
                             // when it succeeds.
-                            if (nAuthRes == Api.OK)
+                            if (nAuthRes == NFCLibNet.Def.NFC_OK)
                             {
                                 // 認証成功or必要なし
 
@@ -170,7 +171,7 @@ namespace CASNFCAccessClass
                                 data[0] = 0x30; // READ BINARY
                                 data[1] = (byte)nPage;
 
-                                if (Api.NFCExchangeData(data, 2, rece, ref nAntiRes, 0) == Api.OK)
+                                if (Api.NFCExchangeData(data, 2, rece, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                                 {
                                     int nStart, nSize;
 
@@ -195,7 +196,7 @@ namespace CASNFCAccessClass
                                 data[0] = 0x30; // READ BINARY
                                 data[1] = (byte)nPage;
 
-                                if (Api.NFCExchangeData(data, 2, rece, ref nAntiRes, 0) == Api.OK)
+                                if (Api.NFCExchangeData(data, 2, rece, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                                 {
                                     int nStart, nSize;
 
@@ -223,7 +224,7 @@ namespace CASNFCAccessClass
                         nAntiRes = 0;
 
                         // ポーリングの応答を取り出す
-                        if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == Api.OK)
+                        if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                         {
                             // IDm
                             int size = 8;
@@ -285,7 +286,7 @@ namespace CASNFCAccessClass
                             int readStatus = Api.NFCExchangeData(data, data[0],
                                                                   rece, ref nAntiRes, 0);
 
-                            if (readStatus == Api.OK)
+                            if (readStatus == NFCLibNet.Def.NFC_OK)
                             {
                                 // A response byte 10 equal to 0x01 is treated as a read failure
                                 // and yields an empty string.

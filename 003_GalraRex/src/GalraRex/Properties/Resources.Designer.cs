@@ -251,5 +251,59 @@ namespace GalraRex.Properties {
                 return ResourceManager.GetString("WithoutSave", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   「新しいパスワードを入力して下さい」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string InputNewPasswd {
+            get {
+                return ResourceManager.GetString("InputNewPasswd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「ユーザー名：「{0}」」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string TargetUserName {
+            get {
+                return ResourceManager.GetString("TargetUserName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「確認用のパスワードが一致しません。再入力して下さい。」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string MissmatchPasswd {
+            get {
+                return ResourceManager.GetString("MissmatchPasswd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「パスワードを更新しました。」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string RenewSuccess {
+            get {
+                return ResourceManager.GetString("RenewSuccess", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「ユーザー名とパスワードを入力して下さい。カードを登録する場合はカードをタッチして下さい。」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string AddAccountInfo {
+            get {
+                return ResourceManager.GetString("AddAccountInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   「カードを読み取りました」 に類似したローカライズされた文字列を検索します。
+        /// </summary>
+        internal static string CardRead {
+            get {
+                return ResourceManager.GetString("CardRead", resourceCulture);
+            }
+        }
     }
 }
