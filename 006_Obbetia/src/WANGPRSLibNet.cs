@@ -1844,7 +1844,7 @@ namespace Obbetia
                         // 7 operators and maxOperatorInfos is 5, only the first 5 are returned.
                         int count = (num < maxOperatorInfos) ? num : maxOperatorInfos;
                         WanOperatorInfo[] infos = new WanOperatorInfo[count];
-                        int size = WANGPRSLibNet.wan_OperatorInfo.GetSize() * num;
+                        int size = WANGPRSLibNet.wan_OperatorInfo.GetSize() * count;
                         IntPtr ptr = IntPtr.Zero;
                         try
                         {
@@ -1853,8 +1853,8 @@ namespace Obbetia
                             // if a record fails to convert.
                             ptr = Marshal.AllocHGlobal(size);
                             int position = 0;
-                            // Copies size bytes, which is GetSize() times the count the module
-                            // reported.
+                            // Copies size bytes, which is GetSize() times the records returned,
+                            // never more than the buffer holds.
                             Marshal.Copy(buf, 0, ptr, size);
                             for (int i = 0; i < infos.Length; i++)
                             {
