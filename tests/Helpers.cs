@@ -93,6 +93,30 @@ namespace Tests
             ((Button)Field(form, button)).PerformClick();
         }
 
+        [System.Runtime.InteropServices.DllImport("coredll.dll")]
+        public static extern bool PostMessage(IntPtr hwnd, uint msg, int wParam, int lParam);
+
+        [System.Runtime.InteropServices.DllImport("coredll.dll")]
+        public static extern int RegisterWindowMessage(string name);
+
+        /// <summary>The OS's resume broadcast, as the forms' window procedures receive it.</summary>
+        public static void Resume(Form form)
+        {
+            PostMessage(form.Handle, 0x0218, 7, 0);
+        }
+
+        /// <summary>Clicks the button of the form that shows the given text.</summary>
+        public static void ClickText(Form form, string text)
+        {
+            foreach (Control c in form.Controls)
+                if (c is Button && c.Text == text)
+                {
+                    ((Button)c).PerformClick();
+                    return;
+                }
+            throw new ArgumentException("no button " + text);
+        }
+
         /// <summary>Lets the UI thread's message loop run for a while.</summary>
         public static void Pump(int ms)
         {
