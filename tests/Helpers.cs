@@ -30,7 +30,7 @@ namespace Tests
         }
 
         /// <summary>Once a visible form matches, acts on it (from the UI thread's message loop).</summary>
-        public static void When(Func<Form, bool> match, Action<Form> act)
+        public static void When(Func<Form, bool> match, Action<Form> act, bool visible = true)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 50;
@@ -38,7 +38,7 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms)
                 {
-                    if (f.Visible && match(f))
+                    if ((f.Visible || !visible) && match(f))
                     {
                         timer.Stop();
                         timer.Dispose();
