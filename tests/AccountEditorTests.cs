@@ -74,13 +74,6 @@ namespace Tests
                 i.Selected = i.Text == name;
         }
 
-        static bool Wait(Func<bool> condition)
-        {
-            DateTime until = DateTime.Now.AddSeconds(15);
-            while (!condition() && DateTime.Now < until)
-                UI.Pump(50);
-            return condition();
-        }
 
         [Fact]
         public void TheListShowsTheAccountsSortedAndEditsOnlyForAnAdministrator()
@@ -107,7 +100,7 @@ namespace Tests
             {
                 UI.When<AddUserAccountForm>(d =>
                 {
-                    Assert.True(Wait(() => ((Label)UI.Field(d, "labelCard")).Text == Resources.CardRead));
+                    Assert.True(UI.WaitFor(() => ((Label)UI.Field(d, "labelCard")).Text == Resources.CardRead));
                     ((TextBox)UI.Field(d, "tbUserName")).Text = "dave";
                     ((TextBox)UI.Field(d, "tbPasswd")).Text = "pd";
                     ((TextBox)UI.Field(d, "tbPasswdConf")).Text = "pd";
@@ -128,7 +121,7 @@ namespace Tests
             {
                 UI.When<AddUserAccountForm>(d =>
                 {
-                    Assert.True(Wait(() => ((Label)UI.Field(d, "labelCard")).Text == Resources.CardRead));
+                    Assert.True(UI.WaitFor(() => ((Label)UI.Field(d, "labelCard")).Text == Resources.CardRead));
                     Func<string, string, string, string> add = (name, passwd, conf) =>
                     {
                         ((TextBox)UI.Field(d, "tbUserName")).Text = name;
@@ -202,10 +195,10 @@ namespace Tests
             {
                 UI.When<CardTestForm>(d =>
                 {
-                    Assert.True(Wait(() => Device.Effects().Contains("type00.wav")));
+                    Assert.True(UI.WaitFor(() => Device.Effects().Contains("type00.wav")));
                     Assert.DoesNotContain("type02.wav", Device.Effects());
                     Card("1\n00 44 00 04 99 99 99 99\n");
-                    Assert.True(Wait(() => Device.Effects().Contains("type02.wav")));
+                    Assert.True(UI.WaitFor(() => Device.Effects().Contains("type02.wav")));
                     UI.Click(d, "btnCancel");
                 });
                 UI.Click(f, "btnCardTest");

@@ -117,6 +117,15 @@ namespace Tests
             throw new ArgumentException("no button " + text);
         }
 
+        /// <summary>Waits up to 15 seconds for the condition, letting the message loop run meanwhile.</summary>
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime until = DateTime.Now.AddSeconds(15);
+            while (!condition() && DateTime.Now < until)
+                Pump(50);
+            return condition();
+        }
+
         /// <summary>Lets the UI thread's message loop run for a while.</summary>
         public static void Pump(int ms)
         {
@@ -179,18 +188,6 @@ namespace Tests
             else if (File.Exists(path))
                 File.Delete(path);
             return path;
-        }
-
-        public static bool WaitFor(Func<bool> condition, int ms = 10000)
-        {
-            DateTime until = DateTime.Now.AddMilliseconds(ms);
-            while (!condition())
-            {
-                if (DateTime.Now > until)
-                    return false;
-                Thread.Sleep(50);
-            }
-            return true;
         }
     }
 }

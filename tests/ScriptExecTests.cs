@@ -94,7 +94,7 @@ namespace Tests
         {
             string made = Device.Temp("launched");
             Run("11;Path=/bin/touch;Option=" + made);
-            Assert.True(Device.WaitFor(() => File.Exists(made)));
+            Assert.True(UI.WaitFor(() => File.Exists(made)));
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Tests
                     try
                     {
                         // The start's CASScriptExec runs to its end first, so it can't meet a later test.
-                        Assert.True(Wait(() => Device.Effects().Contains("auto power-off enabled")), "CASScriptExec did not run");
+                        Assert.True(UI.WaitFor(() => Device.Effects().Contains("auto power-off enabled")), "CASScriptExec did not run");
                         test((PowerControlForm)f);
                     }
                     finally
@@ -44,13 +44,6 @@ namespace Tests
 
         static Gps GpsOf(PowerControlForm f) { return (Gps)UI.Field(f, "gps"); }
 
-        static bool Wait(Func<bool> condition)
-        {
-            DateTime until = DateTime.Now.AddSeconds(15);
-            while (!condition() && DateTime.Now < until)
-                UI.Pump(100);
-            return condition();
-        }
 
         [Fact]
         public void StartOpensGpsDisablesPowerOffAndRunsThePendingScripts()
@@ -60,7 +53,7 @@ namespace Tests
             WithService(f =>
             {
                 Assert.True(GpsOf(f).Opened);
-                Assert.True(Wait(() => cc.GetGPSPosition() == "35.5;139.25"));
+                Assert.True(UI.WaitFor(() => cc.GetGPSPosition() == "35.5;139.25"));
                 Assert.Contains("power-off disabled", Device.Effects());
             });
         }
@@ -124,7 +117,7 @@ namespace Tests
                 File.WriteAllText(Device.Log, "");
                 Device.Set("LogoffInterval", 0);
                 cc.SetLogoffTime();
-                Assert.True(Wait(() => Device.Effects().Contains("auto power-off enabled")), "the local script did not run");
+                Assert.True(UI.WaitFor(() => Device.Effects().Contains("auto power-off enabled")), "the local script did not run");
                 Assert.Contains("vibrate 4 1 1000 100", Device.Effects());
                 Assert.False(cc.IsOverLogoffTime());
                 Assert.False(((Timer)UI.Field(f, "timerLogoff")).Enabled);
