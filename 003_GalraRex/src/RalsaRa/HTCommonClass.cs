@@ -157,10 +157,16 @@ namespace RalsaRa
         #endregion
 
         #region フォルダとファイル
+        /// <summary>プログラムのフォルダ(各プログラムが並んで置かれる)</summary>
+        private string GetProgramFolder()
+        {
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        }
+
         /// <summary>プログラムのフォルダの下のフォルダ(無ければ作る)</summary>
         private string GetFolder(string name)
         {
-            string strFolder = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), name);
+            string strFolder = Path.Combine(GetProgramFolder(), name);
             Directory.CreateDirectory(strFolder);
             return strFolder;
         }
@@ -261,7 +267,7 @@ namespace RalsaRa
         /// <summary>スクリプト実行プログラムを起動する(終了は待たない)</summary>
         public void ScriptExecute()
         {
-            Process.Start(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CASScriptExec.exe"));
+            Process.Start(Path.Combine(GetProgramFolder(), "CASScriptExec.exe"));
         }
 
         /// <summary>操作ログに1行追記する</summary>
