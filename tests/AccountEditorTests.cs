@@ -164,6 +164,7 @@ namespace Tests
                 UI.AnswerMessageBox(DialogResult.Yes);
                 UI.Click(f, "btnDelAccount");
                 Assert.Equal(string.Format(Resources.DeleteUser, "bob"), UI.Messages.Last());
+                Assert.Contains("bob", UI.Messages.Last());
                 Assert.Equal("*alice carol", Names(f));
                 Assert.False(Accounts_(f).IsRegisterdUserName("bob"));
             });
@@ -184,6 +185,13 @@ namespace Tests
                 UI.Pump(200);
                 Assert.Equal(Resources.Over1Administrator, UI.Messages.Last());
                 Assert.True(Accounts_(f).IsAdministrator("carol"));
+                Assert.Equal("alice bob *carol", Names(f));
+
+                Select(f, "carol");
+                UI.AnswerMessageBox(DialogResult.OK);
+                UI.Click(f, "btnDelAccount");
+                Assert.Equal(Resources.Over1Administrator, UI.Messages.Last());
+                Assert.True(Accounts_(f).IsRegisterdUserName("carol"));
             });
         }
 

@@ -187,6 +187,7 @@ namespace GalraRex
             }
 
             // 少し遅らせてから次のカードを待つ
+            Application.DoEvents();
             Thread.Sleep(1500);
             labelInfo.ForeColor = Color.Black;
             labelInfo.Text = Properties.Resources.CardTestInfo;

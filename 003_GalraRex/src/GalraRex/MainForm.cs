@@ -529,6 +529,9 @@ namespace GalraRex
                 MessageBox.Show(Resources.Over1Administrator, Resources.Error, MessageBoxButtons.OK,
                     MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 e.NewValue = CheckState.Checked;
+                // Where the list ignores NewValue (Mono), the mark is put back once this event is over.
+                ListViewItem item = AccountList.Items[e.Index];
+                BeginInvoke(new EventHandler(delegate { m_bBooting = true; item.Checked = true; m_bBooting = false; }));
             }else
             {
                 if (e.NewValue == CheckState.Checked)

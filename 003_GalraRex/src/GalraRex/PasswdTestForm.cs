@@ -360,6 +360,7 @@ namespace GalraRex
             }
 
             // 少し遅らせる
+            Application.DoEvents();
             Thread.Sleep(1500);
 
             // 最新情報に更新する
