@@ -693,15 +693,14 @@ namespace GarlaRo
                 // 描画の更新を中止
                 listViewTask.BeginUpdate();
 
-                ListViewItem swapItemA, swapItemB;
+                ListViewItem swapItemA;
                 int index = listViewTask.SelectedIndices[0];
 
                 // 選択項目のスワップ
-                swapItemA = (ListViewItem)listViewTask.Items[index - 1].Clone();
-                swapItemB = (ListViewItem)listViewTask.Items[index].Clone();
+                swapItemA = listViewTask.Items[index - 1];
 
-                listViewTask.Items[index - 1] = swapItemB;
-                listViewTask.Items[index] = swapItemA;
+                listViewTask.Items.RemoveAt(index - 1);
+                listViewTask.Items.Insert(index, swapItemA);
 
                 // The moved item is selected again so that repeated presses keep moving the same
                 // step.
@@ -735,15 +734,14 @@ namespace GarlaRo
                 // 描画の更新を中止
                 listViewTask.BeginUpdate();
 
-                ListViewItem swapItemA, swapItemB;
+                ListViewItem swapItemA;
                 int index = listViewTask.SelectedIndices[0];
 
                 // 選択項目のスワップ
-                swapItemA = (ListViewItem)listViewTask.Items[index + 1].Clone();
-                swapItemB = (ListViewItem)listViewTask.Items[index].Clone();
+                swapItemA = listViewTask.Items[index + 1];
 
-                listViewTask.Items[index + 1] = swapItemB;
-                listViewTask.Items[index] = swapItemA;
+                listViewTask.Items.RemoveAt(index + 1);
+                listViewTask.Items.Insert(index, swapItemA);
 
                 // The moved item is selected again so that repeated presses keep moving the same
                 // step downward.
