@@ -118,7 +118,7 @@ namespace GalraRex.Properties {
         }
         
         /// <summary>
-        ///   「ユーザーアカウント「{0}」を削除しますか？」 に類似したローカライズされた文字列を検索します。
+        ///   「アカウント削除」 に類似したローカライズされた文字列を検索します。
         /// </summary>
         internal static string DeleteAccount {
             get {
@@ -127,7 +127,7 @@ namespace GalraRex.Properties {
         }
         
         /// <summary>
-        ///   「該当のユーザーは管理者権限を所持しています。削除しても宜しいですか？」 に類似したローカライズされた文字列を検索します。
+        ///   「ユーザーアカウント「{0}」を削除しますか？」 に類似したローカライズされた文字列を検索します。
         /// </summary>
         internal static string DeleteUser {
             get {
@@ -172,7 +172,7 @@ namespace GalraRex.Properties {
         }
         
         /// <summary>
-        ///   「アカウント登録できる管理者は１アカウントのみです。他に登録済みのアカウントから外して下さい。」 に類似したローカライズされた文字列を検索します。
+        ///   「管理者は最低１アカウント必要です。他のアカウントを管理者にしてから外して下さい。」 に類似したローカライズされた文字列を検索します。
         /// </summary>
         internal static string Over1Administrator {
             get {
