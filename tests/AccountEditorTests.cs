@@ -1,4 +1,4 @@
-extern alias GalraRex;
+﻿extern alias GalraRex;
 using System;
 using System.Collections;
 using System.IO;
@@ -161,6 +161,11 @@ namespace Tests
                 Assert.Equal("*alice bob carol", Names(f));
 
                 Select(f, "bob");
+                UI.AnswerMessageBox(DialogResult.No);
+                UI.Click(f, "btnDelAccount");
+                Assert.True(f.Visible);
+                Assert.Equal("*alice bob carol", Names(f));
+
                 UI.AnswerMessageBox(DialogResult.Yes);
                 UI.Click(f, "btnDelAccount");
                 Assert.Equal(string.Format(Resources.DeleteUser, "bob"), UI.Messages.Last());
@@ -292,6 +297,12 @@ namespace Tests
             Assert.Equal("", accounts.GetUserName(""));
             Assert.True(accounts.IsCheckedNFCMD5(Md5("pa")));
             Assert.False(accounts.IsCheckedPasswdMD5(Md5("pb")));
+            Assert.True(accounts.ChangePassword("Bob", Md5("pb2")));
+            Assert.True(accounts.ChangeNFC("bob", Md5("pb2")));
+            Assert.False(accounts.ChangePassword("nobody", Md5("pn")));
+            Assert.True(accounts.SetUserCheck("BOB", true));
+            Assert.False(accounts.SetUserCheck("nobody", true));
+            Assert.True(accounts.IsAdministrator("bob"));
             Assert.Equal(0, accounts.DeleteAccount("nobody"));
             Assert.Equal(1, accounts.DeleteAccount("CAROL"));
             ArrayList names = new ArrayList();

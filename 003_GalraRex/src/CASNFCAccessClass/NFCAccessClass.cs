@@ -101,8 +101,8 @@ namespace CASNFCAccessClass
                             data.Initialize();
                             rece.Initialize();
 
-                            // Starts as OK so that, when no key type is configured or the card is
-                            // Ultralight, the block read below runs without authentication.
+                            // Starts as OK so that, when no key type is configured, the block read
+                            // below runs without authentication.
                             int nAuthRes = 0;
 
                             if (type == NFCAccessClass.MIFARE_STANDARD)
@@ -155,11 +155,9 @@ namespace CASNFCAccessClass
                                 }
                             }
 
-                            // Also reached by Ultralight cards, because nAuthRes starts as OK, so
-                            // an Ultralight card first gets a read using the MIFARE_ST READBLOCK
-                            // and offsets; the Ultralight read below then overwrites the result
-                            // when it succeeds.
-                            if (nAuthRes == NFCLibNet.Def.NFC_OK)
+                            // Only MIFARE Standard reads with the MIFARE_ST READBLOCK and offsets;
+                            // an Ultralight card is read below with its own settings alone.
+                            if (nAuthRes == NFCLibNet.Def.NFC_OK && type == NFCAccessClass.MIFARE_STANDARD)
                             {
                                 // 認証成功or必要なし
 
@@ -228,10 +226,13 @@ namespace CASNFCAccessClass
                         {
                             // IDm
                             int size = 8;
-                            // The first 8 bytes of the polling response are taken as the IDm. If
-                            // polling fails, baPoll stays all zeros and those zeros are what gets
-                            // dumped or sent.
+                            // The first 8 bytes of the polling response are taken as the IDm.
                             Buffer.BlockCopy(baData, 0, baPoll, 0, size);
+                        }
+                        else
+                        {
+                            // 応答が取れなければIDmが無いので読まない
+                            break;
                         }
 
                         if (iniClass.GetInt("FELICA", "USEUID") != 0)
@@ -288,9 +289,9 @@ namespace CASNFCAccessClass
 
                             if (readStatus == NFCLibNet.Def.NFC_OK)
                             {
-                                // A response byte 10 equal to 0x01 is treated as a read failure
-                                // and yields an empty string.
-                                if(rece[10] == 0x01)
+                                // A status flag (response byte 10) other than 0x00 is a read
+                                // failure and yields an empty string.
+                                if(rece[10] != 0x00)
                                 {
                                     strNFCData = "";
                                 }

@@ -70,8 +70,8 @@ namespace ElraTo
                     string[] org1 = strBuilder.ToString().Split('\n');
                     foreach (string strLine in org1)
                     {
-                        // 取り出した行は文字列データとして保持
-                        m_iniDataArray.Add(strLine);
+                        // 取り出した行は文字列データとして保持(改行のCRは除く)
+                        m_iniDataArray.Add(strLine.TrimEnd('\r'));
                     }
                 }
                 catch (Exception ex)

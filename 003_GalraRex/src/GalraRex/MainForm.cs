@@ -459,7 +459,6 @@ namespace GalraRex
                     m_bDirty = true;
                     break;
                 case DialogResult.No:
-                    this.Close();
                     break;
                 default:
                     break;

@@ -40,10 +40,13 @@ namespace ObvaZa
             while (sr.Peek() >= 0)
             {
                 string strData = sr.ReadLine();
-                strData.Trim();
+                strData = strData.Trim();
 
-                // 読み込んだ行を配列に追加する 
-                m_dataArray.Add(strData);
+                // 読み込んだ行を配列に追加する(空行は除く) 
+                if (strData.Length != 0)
+                {
+                    m_dataArray.Add(strData);
+                }
             }
 
             // ファイルクローズ
@@ -312,7 +315,7 @@ namespace ObvaZa
                     m_bDirty = true;
 
                     // Update ok.
-                    break;
+                    return true;
                 }
             }
 
@@ -353,7 +356,7 @@ namespace ObvaZa
                     m_bDirty = true;
 
                     // Update ok.
-                    break;
+                    return true;
                 }
             }
 
@@ -475,6 +478,7 @@ namespace ObvaZa
                         // 更新フラグを立ててやる
                         m_bDirty = true;
                     }
+                    bRet = true;
 
                     // そろそろ抜けましょう
                     return bRet;
