@@ -115,6 +115,7 @@ namespace Tests
             WithService(f =>
             {
                 File.WriteAllText(Device.Log, "");
+                File.WriteAllText(cc.GetLocalScriptToDoFilePath(), "51;Time=2\n");
                 Device.Set("LogoffInterval", 0);
                 cc.SetLogoffTime();
                 Assert.True(UI.WaitFor(() => Device.Effects().Contains("auto power-off enabled")), "the local script did not run");
@@ -122,6 +123,14 @@ namespace Tests
                 Assert.False(cc.IsOverLogoffTime());
                 Assert.False(((Timer)UI.Field(f, "timerLogoff")).Enabled);
                 Assert.True(File.Exists(cc.GetLocalScriptFilePath()));
+
+                // Without a local script the logoff still ends, and the service goes on.
+                File.Delete(cc.GetLocalScriptFilePath());
+                File.WriteAllText(Device.Log, "");
+                cc.SetLogoffTime();
+                UI.Call(f, "timerLogoff_Tick", f, EventArgs.Empty);
+                Assert.True(UI.WaitFor(() => Device.Effects().Contains("auto power-off enabled")));
+                Assert.False(cc.IsOverLogoffTime());
             });
         }
     }

@@ -87,10 +87,10 @@ namespace CASService
             int iResumeStatus = 0;
             try
             {
-                // Missing key or value throws and is swallowed, so the status reads as 0, which
+                // A missing key throws and is swallowed, and a missing value reads as 0, which
                 // WndProc treats as FakeOff not active.
                 RegistryKey pmc = Registry.LocalMachine.OpenSubKey("Drivers\\BuiltIn\\PMC");
-                iResumeStatus = (int)pmc.GetValue("ResumeStatus");
+                iResumeStatus = (int)pmc.GetValue("ResumeStatus", 0);
                 pmc.Close();
             }
             catch
@@ -274,9 +274,11 @@ namespace CASService
                 // start logoff again; it stays off until restart.
                 timerLogoff.Enabled = false;
                 cc.DeleteLogoffTime();
-                // Overwrite is false, so File.Copy throws if the to-do file already exists, and
-                // ScriptExecute is then skipped.
-                File.Copy(cc.GetLocalScriptFilePath(), cc.GetLocalScriptToDoFilePath(), false);
+                // The local script, when there is one, replaces a to-do file left from before.
+                if (File.Exists(cc.GetLocalScriptFilePath()))
+                {
+                    File.Copy(cc.GetLocalScriptFilePath(), cc.GetLocalScriptToDoFilePath(), true);
+                }
                 cc.ScriptExecute();
             }
         }
