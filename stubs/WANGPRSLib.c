@@ -1,4 +1,4 @@
-/* Stand-in for WANGPRSLib.dll (also loaded as WANGPRS.dll), the GSM/WAN module of the device.
+/* Stand-in for WANGPRSLib.dll, the GSM/WAN module of the device.
  * Module info, IMEI, IMSI, number, SIM PIN, signal and operators come from wan_module.txt beside
  * this library. SMS sent are appended as "address<TAB>text" to $WAN_SMS_OUTBOX (else logged);
  * SMS received are taken in order from $WAN_SMS_INBOX, same format. A line break inside a text

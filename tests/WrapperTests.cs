@@ -100,6 +100,10 @@ namespace Tests
             Assert.Single(ops);
             Assert.Equal(WANGPRSLibNet.Def.WAN_ERROR_SUCCESS, WANGPRSLibNet.Api.WanGetOperatorList(out ops, 5));
             Assert.Equal(new[] { "Test Network One/TEST1/00101", "Test Network Two/TEST2/00102" }, ops.Select(o => o.LongName + "/" + o.ShortName + "/" + o.NumName));
+            WANGPRSLibNet.WanOperatorInfo current;
+            WANGPRSLibNet.Def.GprsStatus gprs;
+            Assert.Equal(WANGPRSLibNet.Def.WAN_ERROR_SUCCESS, WANGPRSLibNet.Api.WanGetCurrentOperatorID(out current, out gprs));
+            Assert.Equal("00101", current.NumName);
 
             Environment.SetEnvironmentVariable("WAN_SMS_INBOX", Device.Temp("inbox.txt", "0901112222\tline1\\nline2\n"));
             IntPtr sms, available;

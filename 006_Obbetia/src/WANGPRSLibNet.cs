@@ -2669,7 +2669,7 @@ namespace Obbetia
             internal static extern int WANGetCurrentOperator(ref WANGPRSLibNet.wan_OperatorInfo pOperatorInfo, ref int pGPRS_Status);
 
             // Gets the operator ID.
-            [DllImport("WANGPRS.dll")]
+            [DllImport("WANGPRSLib.dll")]
             internal static extern int WANGetCurrentOperatorID(ref WANGPRSLibNet.wan_OperatorInfo pOperatorInfo, ref int pGPRS_Status);
 
             // Sets the current profile for RAS connection.
