@@ -64,7 +64,7 @@ namespace Obbetia
 			public const int NFC_OK				= 0x00000000;
 			public const int NFC_PON			= -0x0000F900;
 			public const int NFC_POF			= -0x0000F8FF;
-			public const int NFC_PRM			= -0x00000002;
+			public const int NFC_PRM			= -0x0000F8FE;
 			public const int NFC_NOT_DEVICE		= -0x0000F8FD;
 			public const int NFC_ERROR_FILE		= -0x0000F8FA;
 			public const int NFC_ERROR_MEMORY	= -0x0000F8F9;
