@@ -186,6 +186,7 @@ namespace VeltaDor
 
 
             DialogResult dr = form.ShowDialog();
+            form.Dispose();
            
             return dr;
         }
