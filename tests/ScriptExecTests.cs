@@ -95,6 +95,7 @@ namespace Tests
             string made = Device.Temp("launched");
             Run("11;Path=/bin/touch;Option=" + made);
             Assert.True(UI.WaitFor(() => File.Exists(made)));
+            Assert.Contains("\\n-11;\\n-70;", Run("11;Path=/bin/true|70;"));
         }
 
         [Fact]
@@ -131,6 +132,12 @@ namespace Tests
             Run("0;");
             Assert.True(Pending());
             Assert.DoesNotContain("soft reset", Device.Effects());
+
+            // A run that fails on its script still lets the next run go.
+            cc.SetScriptRunning(false);
+            Assert.Throws<TargetInvocationException>(() => Run("x;"));
+            Assert.False(cc.IsScriptRunning());
+            Assert.Contains("auto power-off enabled", Device.Effects());
         }
 
         [Fact]

@@ -130,7 +130,7 @@ namespace CASScriptExec
                         String strPath = "";
                         String strArg = "";
                         String[] strPathSplit = strCommandSplit[1].Split('=');
-                        String[] strArgSplit = strCommandSplit[2].Split('=');
+                        String[] strArgSplit = (strCommandSplit.Length > 2) ? strCommandSplit[2].Split('=') : new String[0];
                         if (strPathSplit.Length == 2)
                         {
                             strPath = strPathSplit[1];
@@ -315,39 +315,44 @@ namespace CASScriptExec
             Obbetia.SystemLibNet.Api.SysDisableAPO();
             string[] result60itemlist;
             string[] sec30itemlist;
-            do
+            try
             {
-                smCommonClass.SendPreAnsSMtoHT();
-                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
-                sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
-                if (result60itemlist.Length > 0)
+                do
                 {
-                    ScriptRun(result60itemlist[0]);
-                }
-                else if (File.Exists(htCommonClass.GetLocalScriptToDoFilePath()))
-                {
-                    ScriptRun(htCommonClass.GetLocalScriptToDoFilePath());
-                }
-                else if (sec30itemlist.Length > 0)
-                {
-                    // .todoファイルに変更して実行
-                    string strScriptPath = Path.Combine(Path.GetDirectoryName(sec30itemlist[0]), Path.GetFileNameWithoutExtension(sec30itemlist[0]) + ".ToDo");
-                    File.Move(sec30itemlist[0], strScriptPath);
-                    ScriptRun(strScriptPath);
-                }
-                result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
-                sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
-            } while (result60itemlist.Length > 0 || sec30itemlist.Length > 0);
+                    smCommonClass.SendPreAnsSMtoHT();
+                    result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
+                    sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
+                    if (result60itemlist.Length > 0)
+                    {
+                        ScriptRun(result60itemlist[0]);
+                    }
+                    else if (File.Exists(htCommonClass.GetLocalScriptToDoFilePath()))
+                    {
+                        ScriptRun(htCommonClass.GetLocalScriptToDoFilePath());
+                    }
+                    else if (sec30itemlist.Length > 0)
+                    {
+                        // .todoファイルに変更して実行
+                        string strScriptPath = Path.Combine(Path.GetDirectoryName(sec30itemlist[0]), Path.GetFileNameWithoutExtension(sec30itemlist[0]) + ".ToDo");
+                        File.Move(sec30itemlist[0], strScriptPath);
+                        ScriptRun(strScriptPath);
+                    }
+                    result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
+                    sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
+                } while (result60itemlist.Length > 0 || sec30itemlist.Length > 0);
 
-            if (htCommonClass.GetLASSStatus() == 1)
-            {
-                htCommonClass.SetLASSStatus(0);
+                if (htCommonClass.GetLASSStatus() == 1)
+                {
+                    htCommonClass.SetLASSStatus(0);
+                }
             }
+            finally
+            {
+                DebugTxt(0, 0, "オートパワーオフ許可");
+                Obbetia.SystemLibNet.Api.SysEnableAPO();
 
-            DebugTxt(0, 0, "オートパワーオフ許可");
-            Obbetia.SystemLibNet.Api.SysEnableAPO();
-
-            htCommonClass.SetScriptRunning(false);
+                htCommonClass.SetScriptRunning(false);
+            }
         }
     }
 }
