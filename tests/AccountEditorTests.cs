@@ -1,4 +1,4 @@
-﻿extern alias GalraRex;
+extern alias GalraRex;
 using System;
 using System.Collections;
 using System.IO;
