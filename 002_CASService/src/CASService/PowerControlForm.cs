@@ -48,7 +48,7 @@ namespace CASService
         public const uint WM_USER = 0x400;
         //PostMessageでSHELL_GotGPSFixメッセージをキックして
         //ポーリングスレッドを持っているCASGpsLocationを呼び出す
-        public const uint WM_STOPGPS = 0x400 + 16;
+        public const uint WM_STOPGPS = WM_USER + 16;
 
         [DllImport("coredll.dll", SetLastError = true)]
         public static extern bool PostMessage(IntPtr handle, uint Msg,
@@ -71,7 +71,7 @@ namespace CASService
         public const uint VU_UNTIL_SUCCESS = 2;
 
         //ちゃんと最前面に来るまで待つ
-        private const uint INFINITE = (uint)0xffffffff;
+        private const uint INFINITE = 0xffffffff;
         [DllImport("coredll.dll", SetLastError = true)]
         private static extern uint WaitForAPIReady(uint dwAPISlotIndex,
           uint dwTimeout);
@@ -107,7 +107,7 @@ namespace CASService
         {
             switch (msg)
             {
-                case 0x0218:
+                case WM_POWERBROADCAST:
                     //プログラム起動時に適切なタイミングが来るまで
                     //WM_POWERBROADCASTを無視する
                     DebugTxt(GetResumeStatus(), 0, "WM_POWERBROADCAST");
@@ -115,7 +115,7 @@ namespace CASService
                     if (GetResumeStatus() != 0xf0 && GetResumeStatus() != 0xe0)
                     {
                         //これはシステムのPM_RESUMEと勝手に紐付けらている
-                        if (wParam == 0x7 && !bIgnorePowerBroadcast)
+                        if (wParam == PBT_APMRESUMESUSPEND && !bIgnorePowerBroadcast)
                         {
                             DebugTxt(0, 0, "PBT_APMRESUMESUSPEND");
                             if (!cc.IsWindowsMobile())
@@ -123,7 +123,7 @@ namespace CASService
                                 DebugTxt(0, 0, "WindowsCEだと無理やりVerifyUserを呼び出す必要がある");
                                 // On non-Mobile builds VerifyUser with VU_UNTIL_SUCCESS is called
                                 // before restarting GPS, as at load time.
-                                VerifyUser(IntPtr.Zero, "", IntPtr.Zero, (int)CASService.PowerControlForm.VU_UNTIL_SUCCESS, IntPtr.Zero);
+                                VerifyUser(IntPtr.Zero, "", IntPtr.Zero, (int)VU_UNTIL_SUCCESS, IntPtr.Zero);
                             }
                             //昨晩逃した電源断システムを動かす
                             Obbetia.SystemLibNet.Api.SysDisablePowerOff();
@@ -134,7 +134,7 @@ namespace CASService
                         //SHELL_ShutDown + WM_USER のメッセージを送信して、
                         //CASGpsLocationにGPSポーリングスレッド終了
                         //電源断キャンセル
-                        if (wParam == 0x4)
+                        if (wParam == PBT_APMSUSPEND)
                         {
                             DebugTxt(0, 0, "PBT_APMSUSPEND");
                             //スクリプト実行中などであれば断らない
@@ -223,7 +223,7 @@ namespace CASService
                 WaitForAPIReady(SH_WMGR, INFINITE);
                 WaitForAPIReady(SH_SHELL, INFINITE);
                 DebugTxt(0, 0, "WindowsCEだと無理やりVerifyUserを呼び出す必要がある");
-                PowerControlForm.VerifyUser(IntPtr.Zero, "", IntPtr.Zero, (int)PowerControlForm.VU_UNTIL_SUCCESS, IntPtr.Zero);
+                VerifyUser(IntPtr.Zero, "", IntPtr.Zero, (int)VU_UNTIL_SUCCESS, IntPtr.Zero);
             }
             // Startup order: GPS on, power-off disabled, then any pending script runs once.
             GPSScanStart();

@@ -221,9 +221,9 @@ namespace RalsaRa
                     case 1:
                         // Delete takes the value of the first pair; for example "path=A;x=1"
                         // formats DeleteExplain with "A".
-                        string[] strOption111 = strOption.Split(';');
-                        string[] strOption112 = strOption111[0].Split('=');
-                        strReturn = string.Format(DeleteExplain, strOption112[1]);
+                        string[] strDeleteOptions = strOption.Split(';');
+                        string[] strDeletePair = strDeleteOptions[0].Split('=');
+                        strReturn = string.Format(DeleteExplain, strDeletePair[1]);
                         break;
                     case 2:
                         strReturn = PowerDownExplain;
@@ -231,33 +231,33 @@ namespace RalsaRa
                     case 11:
                         // AppLaunch needs at least two pairs; the first two values fill {0} and
                         // {1}.
-                        string[] strOption211 = strOption.Split(';');
-                        string[] strOption212 = strOption211[0].Split('=');
+                        string[] strLaunchOptions = strOption.Split(';');
+                        string[] strLaunchPathPair = strLaunchOptions[0].Split('=');
                         // If the option has only one pair or lacks '=', the index throws and an
                         // empty string is returned.
-                        string[] strOption213 = strOption211[1].Split('=');
-                        strReturn = string.Format(AppLaunchExplain, strOption212[1], strOption213[1]);
+                        string[] strLaunchOptionPair = strLaunchOptions[1].Split('=');
+                        strReturn = string.Format(AppLaunchExplain, strLaunchPathPair[1], strLaunchOptionPair[1]);
                         break;
                     case 30:
-                        string[] strOption311 = strOption.Split(';');
-                        string[] strOption312 = strOption311[0].Split('=');
+                        string[] strGPSOptions = strOption.Split(';');
+                        string[] strGPSPair = strGPSOptions[0].Split('=');
                         // GPS, Sound, Vibrator and Call each use only the first pair's value.
-                        strReturn = string.Format(GPSExplain, strOption312[1]);
+                        strReturn = string.Format(GPSExplain, strGPSPair[1]);
                         break;
                     case 50:
-                        string[] strOption511 = strOption.Split(';');
-                        string[] strOption512 = strOption511[0].Split('=');
-                        strReturn = string.Format(SoundExplain, strOption512[1]);
+                        string[] strSoundOptions = strOption.Split(';');
+                        string[] strSoundPair = strSoundOptions[0].Split('=');
+                        strReturn = string.Format(SoundExplain, strSoundPair[1]);
                         break;
                     case 51:
-                        string[] strOption611 = strOption.Split(';');
-                        string[] strOption612 = strOption611[0].Split('=');
-                        strReturn = string.Format(VibratorExplain, strOption612[1]);
+                        string[] strVibratorOptions = strOption.Split(';');
+                        string[] strVibratorPair = strVibratorOptions[0].Split('=');
+                        strReturn = string.Format(VibratorExplain, strVibratorPair[1]);
                         break;
                     case 60:
-                        string[] strOption711 = strOption.Split(';');
-                        string[] strOption712 = strOption711[0].Split('=');
-                        strReturn = string.Format(CallExplain, strOption712[1]);
+                        string[] strCallOptions = strOption.Split(';');
+                        string[] strCallPair = strCallOptions[0].Split('=');
+                        strReturn = string.Format(CallExplain, strCallPair[1]);
                         break;
                     case 70:
                         strReturn = SendResultExplain;
