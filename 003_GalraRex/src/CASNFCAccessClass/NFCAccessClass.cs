@@ -43,7 +43,7 @@ namespace CASNFCAccessClass
 
             switch (uNFCType)
             {
-                case 1:     // MIFARE
+                case NFCLibNet.Def.NFC_BAUD_TYPEA:     // MIFARE
                     {
                         // MIFARE Standardのアンチコリジョン処理
                         int nAntiRes;
@@ -54,7 +54,7 @@ namespace CASNFCAccessClass
 
                         nAntiRes = 0;
                         nUidLen = 0;
-                        type = NFCAccessClass.MIFARE_STANDARD;
+                        type = MIFARE_STANDARD;
 
                         if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                         {
@@ -63,11 +63,11 @@ namespace CASNFCAccessClass
                             // Standard type.
                             if (baData[3] == 0x04)
                             {
-                                type = NFCAccessClass.MIFARE_STANDARD;
+                                type = MIFARE_STANDARD;
                             }
                             else if (baData[3] == 0x07)
                             {
-                                type = NFCAccessClass.MIFARE_ULTRALIGHT;
+                                type = MIFARE_ULTRALIGHT;
                             }
 
                             // Caps the UID copy at the 10-byte buffer; a longer reported length
@@ -84,12 +84,12 @@ namespace CASNFCAccessClass
                         // When USEUID is set for the detected type, the UID alone is returned and
                         // no authentication or block read is attempted.
                         if (iniClass.GetInt("MIFARE_ST", "USEUID") != 0 &&
-                            type == NFCAccessClass.MIFARE_STANDARD)
+                            type == MIFARE_STANDARD)
                         {
                             strNFCData = htComClass.MakeDumpString(ref baType, 0, nUidLen);
                         }
                         else if (iniClass.GetInt("MIFARE_UL", "USEUID") != 0 &&
-                            type == NFCAccessClass.MIFARE_ULTRALIGHT)
+                            type == MIFARE_ULTRALIGHT)
                         {
                             strNFCData = htComClass.MakeDumpString(ref baType, 0, nUidLen);
                         }
@@ -105,7 +105,7 @@ namespace CASNFCAccessClass
                             // below runs without authentication.
                             int nAuthRes = 0;
 
-                            if (type == NFCAccessClass.MIFARE_STANDARD)
+                            if (type == MIFARE_STANDARD)
                             {
                                 string strKeyType;
 
@@ -127,7 +127,7 @@ namespace CASNFCAccessClass
                                     }
 
                                     // ブロック位置
-                                    int nKeyIndex = Convert.ToInt32(iniClass.GetInt("MIFARE_ST", "KEYBLOCK"));
+                                    int nKeyIndex = iniClass.GetInt("MIFARE_ST", "KEYBLOCK");
                                     data[1] = (byte)nKeyIndex;
 
                                     // キー
@@ -157,7 +157,7 @@ namespace CASNFCAccessClass
 
                             // Only MIFARE Standard reads with the MIFARE_ST READBLOCK and offsets;
                             // an Ultralight card is read below with its own settings alone.
-                            if (nAuthRes == NFCLibNet.Def.NFC_OK && type == NFCAccessClass.MIFARE_STANDARD)
+                            if (nAuthRes == NFCLibNet.Def.NFC_OK && type == MIFARE_STANDARD)
                             {
                                 // 認証成功or必要なし
 
@@ -184,7 +184,7 @@ namespace CASNFCAccessClass
 
                             // Ultralight needs no authentication and reads the page given by its
                             // own READPAGE, STARTBYTE and READCOUNT settings.
-                            if (type == NFCAccessClass.MIFARE_ULTRALIGHT)
+                            if (type == MIFARE_ULTRALIGHT)
                             {
                                 int nPage = iniClass.GetInt("MIFARE_UL", "READPAGE");
 
@@ -208,11 +208,11 @@ namespace CASNFCAccessClass
                     }
 
                     break;
-                case 4:     // FeliCa
-                case 8:
+                case NFCLibNet.Def.NFC_BAUD_FELICA1:     // FeliCa
+                case NFCLibNet.Def.NFC_BAUD_FELICA2:
                     // Type 8 is skipped entirely when IsFelica424Disable reports true, and an
                     // empty string is returned; type 4 is always read.
-                    if (uNFCType != 8 || !htComClass.IsFelica424Disable())
+                    if (uNFCType != NFCLibNet.Def.NFC_BAUD_FELICA2 || !htComClass.IsFelica424Disable())
                     {
                         // FeliCaのアンチコリジョン処理
                         int nAntiRes;
@@ -225,9 +225,8 @@ namespace CASNFCAccessClass
                         if (Api.NFCGetCardResponse(baData, ref nAntiRes, 0) == NFCLibNet.Def.NFC_OK)
                         {
                             // IDm
-                            int size = 8;
                             // The first 8 bytes of the polling response are taken as the IDm.
-                            Buffer.BlockCopy(baData, 0, baPoll, 0, size);
+                            Buffer.BlockCopy(baData, 0, baPoll, 0, 8);
                         }
                         else
                         {

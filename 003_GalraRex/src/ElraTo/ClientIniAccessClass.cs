@@ -67,8 +67,8 @@ namespace ElraTo
                     DecryptToString(pBuff, nLength, strBuilder, 10240, "<DECRYPT_KEY>");
 
                     // 格納されている文字列を配列に確保する処理
-                    string[] org1 = strBuilder.ToString().Split('\n');
-                    foreach (string strLine in org1)
+                    string[] strLines = strBuilder.ToString().Split('\n');
+                    foreach (string strLine in strLines)
                     {
                         // 取り出した行は文字列データとして保持(改行のCRは除く)
                         m_iniDataArray.Add(strLine.TrimEnd('\r'));
@@ -87,10 +87,10 @@ namespace ElraTo
                 System.IO.StreamReader sr = new System.IO.StreamReader(NFCCONFIG_ROWINI, System.Text.Encoding.Default);
                 while (sr.Peek() >= 0)
                 {
-                    string strLIne = sr.ReadLine();
+                    string strLine = sr.ReadLine();
 
                     // 取り出した行は文字列データとして保持
-                    m_iniDataArray.Add(strLIne);
+                    m_iniDataArray.Add(strLine);
                 }
 
                 // ファイルクローズ

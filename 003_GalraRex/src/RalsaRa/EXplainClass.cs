@@ -221,9 +221,9 @@ namespace RalsaRa
         {
             string replaceID;
             string ret;
-            string[] data;
-            string[] data2;
-            string[] data3;
+            string[] strPairs;
+            string[] strFirstPair;
+            string[] strSecondPair;
             
             // ハイフンの除去
             replaceID = ID.Replace("-","");
@@ -245,9 +245,9 @@ namespace RalsaRa
 
                     case 1:         // アプリ削除
                         // Code 1 uses the value of the first option pair as {0} in the template.
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        ret = string.Format(DeleteExplain, data2[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        ret = string.Format(DeleteExplain, strFirstPair[1]);
                         break;
                     
                     case 2:         // 強制電源OFF
@@ -257,34 +257,34 @@ namespace RalsaRa
                     case 11:        // アプリ起動
                         // Code 11 needs at least two option pairs: {0} comes from the first value
                         // and {1} from the second, for example "a=X;b=Y" gives X and Y.
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        data3 = data[1].Split('=');
-                        ret = string.Format(AppLaunchExplain, data2[1], data3[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        strSecondPair = strPairs[1].Split('=');
+                        ret = string.Format(AppLaunchExplain, strFirstPair[1], strSecondPair[1]);
                         break;
 
                     case 30:        // GPS測位要求
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        ret = string.Format(GPSExplain, data2[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        ret = string.Format(GPSExplain, strFirstPair[1]);
                         break;
 
                     case 50:        // 再生要求
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        ret = string.Format(SoundExplain, data2[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        ret = string.Format(SoundExplain, strFirstPair[1]);
                         break;
 
                     case 51:        // バイブ再生要求
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        ret = string.Format(VibratorExplain, data2[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        ret = string.Format(VibratorExplain, strFirstPair[1]);
                         break;
 
                     case 60:        // 発信要求
-                        data = strOption.Split(';');
-                        data2 = data[0].Split('=');
-                        ret = string.Format(CallExplain, data2[1]);
+                        strPairs = strOption.Split(';');
+                        strFirstPair = strPairs[0].Split('=');
+                        ret = string.Format(CallExplain, strFirstPair[1]);
                         break;
 
                     case 99:        // ロック解除
