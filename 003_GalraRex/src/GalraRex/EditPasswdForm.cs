@@ -161,9 +161,9 @@ namespace GalraRex
             this.Menu = this.mainMenu1;
             this.MinimizeBox = false;
             this.Name = "EditPasswdForm";
-            this.Load += new EventHandler(this.PasswdTestForm_Load);
+            this.Load += new EventHandler(this.EditPasswdForm_Load);
             this.Activated += new EventHandler(this.EditPasswdForm_Activated);
-            this.Resize += new EventHandler(this.PasswdTestForm_Resize);
+            this.Resize += new EventHandler(this.EditPasswdForm_Resize);
             this.panelControl.ResumeLayout(false);
             this.panelPasswd.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -226,9 +226,9 @@ namespace GalraRex
             if (cc.GetSipControl()) inputPanel.Enabled = false;
         }
 
-        private void PasswdTestForm_Load(object sender, System.EventArgs e)
+        private void EditPasswdForm_Load(object sender, System.EventArgs e)
         {
-            Debug.WriteLine("CALL PasswdTestForm_Load");
+            Debug.WriteLine("CALL EditPasswdForm_Load");
 
             wndProc = new WndProcDelegate(WndProc);
             wndProcPtr = Marshal.GetFunctionPointerForDelegate(wndProc);
@@ -245,11 +245,11 @@ namespace GalraRex
             labelUserName.Text = System.String.Format(Resources.TargetUserName, m_strUserName);
             labelUserName.Update();
 
-            Debug.WriteLine("Cursor.Current = Cursors.Default PasswdTestForm_Load");
+            Debug.WriteLine("Cursor.Current = Cursors.Default EditPasswdForm_Load");
             Cursor.Current = Cursors.Default;
         }
 
-        private void PasswdTestForm_Resize(object sender, EventArgs e)
+        private void EditPasswdForm_Resize(object sender, EventArgs e)
         {
         }
 
@@ -283,7 +283,7 @@ namespace GalraRex
                 labelInfo.Text = Resources.InputNewPasswd;
                 return;
             }
-            string strNewPasswdMD5 = cc.GetMD5ChecksumFromString(tbPasswd.Text.ToString());
+            string strNewPasswdMD5 = cc.GetMD5ChecksumFromString(tbPasswd.Text);
             // 重複チェック
             if (m_AccountAccessClass.IsRegisterdPasswdMD5(strNewPasswdMD5))
             {

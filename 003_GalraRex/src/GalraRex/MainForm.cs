@@ -236,7 +236,7 @@ namespace GalraRex
             {
                 this.Close();
             }
-            return CallWindowProc(oldWndProc, hwnd, (uint)msg, (uint)wParam, lParam);
+            return CallWindowProc(oldWndProc, hwnd, msg, wParam, lParam);
         }
 
         void SaveSettings()
@@ -263,7 +263,7 @@ namespace GalraRex
 
         private bool RenewAccountList()
         {
-            ArrayList userList = new System.Collections.ArrayList();
+            ArrayList userList = new ArrayList();
 
             CountProgress.Maximum = m_AccountAccessClass.GetAccountList(ref userList);
             labelCounter.Visible = true;
@@ -314,7 +314,7 @@ namespace GalraRex
             this.Update();
 
 			labelCounter.Visible = true;
-            labelCounter.Text = String.Format("Sorting...");
+            labelCounter.Text = "Sorting...";
             labelCounter.Update();
 
             // sort list
@@ -380,7 +380,7 @@ namespace GalraRex
             {
                 for (int i = 0; i < AccountList.Items.Count; i++ )
                 {
-                    string strItemText = AccountList.Items[i].Text.ToString();
+                    string strItemText = AccountList.Items[i].Text;
                     if (strItemText == strUserName)
                     {
                         AccountList.Items.RemoveAt(i);
@@ -444,18 +444,18 @@ namespace GalraRex
                     return;
                 }
             }
-            DialogResult res = MessageBox.Show(String.Format(Resources.DeleteUser, AccountList.Items[AccountList.SelectedIndices[0]].Text.ToString()), 
+            DialogResult res = MessageBox.Show(String.Format(Resources.DeleteUser, AccountList.Items[AccountList.SelectedIndices[0]].Text), 
                 Resources.DeleteAccount, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
             switch (res)
             {
                 case DialogResult.Yes:
                     cc.MoLogOutput(0,                         
                         73,
-                         "Account", cc.GetLoginUserName(), "Delete " + AccountList.Items[AccountList.SelectedIndices[0]].Text.ToString(), 0, 0);
+                         "Account", cc.GetLoginUserName(), "Delete " + AccountList.Items[AccountList.SelectedIndices[0]].Text, 0, 0);
                     // The account is removed from the store first, then from the list by name.
                     // UserListEdit removes only the first item whose text matches.
-                    m_AccountAccessClass.DeleteAccount(AccountList.Items[AccountList.SelectedIndices[0]].Text.ToString());
-                    UserListEdit(AccountList.Items[AccountList.SelectedIndices[0]].Text.ToString(), false);
+                    m_AccountAccessClass.DeleteAccount(AccountList.Items[AccountList.SelectedIndices[0]].Text);
+                    UserListEdit(AccountList.Items[AccountList.SelectedIndices[0]].Text, false);
                     m_bDirty = true;
                     break;
                 case DialogResult.No:

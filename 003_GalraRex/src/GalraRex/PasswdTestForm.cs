@@ -36,21 +36,21 @@ namespace GalraRex
         private System.Windows.Forms.MainMenu mainMenu1;
 
         // SetWindowLongの戻り値 
-        private nint oldWndProc;
+        private IntPtr oldWndProc;
 
         // GCによって回収されないようにデリゲートを保存。 
         private WndProcDelegate wndProc;
 
         // デリゲートをポインタに変換したもの 
-        private nint wndProcPtr;
+        private IntPtr wndProcPtr;
 
         // SetWindowLong APIのP/Invoke宣言 
         [DllImport("coredll.dll", EntryPoint = "SetWindowLong")]
-        private static extern nint SetWindowLong(nint hwnd, int nIndex, nint dwNewLong);
+        private static extern IntPtr SetWindowLong(IntPtr hwnd, int nIndex, IntPtr dwNewLong);
 
         // CallWindowProc APIのP/Invoke宣言 
         [DllImport("coredll.dll", EntryPoint = "CallWindowProc")]
-        private static extern int CallWindowProc(nint lpPrevWndFunc, nint hwnd, uint msg, uint wParam, int lParam);
+        private static extern int CallWindowProc(IntPtr lpPrevWndFunc, IntPtr hwnd, uint msg, uint wParam, int lParam);
 
         // 認証開始通知用のウィンドウメッセージ 
         private int WM_AUTHENTICATE_START = RegisterWindowMessage("ZALDETOR_WM_AUTHENTICATE_START");
@@ -193,7 +193,7 @@ namespace GalraRex
         /// <param name="wParam">WindowsAPI：引数.</param>
         /// <param name="lParam">WindowsAPI：引数.</param>
         /// <returns> WindowsAPI：処理結果.</returns>
-        protected virtual int WndProc(nint hwnd, uint msg, uint wParam, int lParam)
+        protected virtual int WndProc(IntPtr hwnd, uint msg, uint wParam, int lParam)
         {
             if ((msg == WM_POWERBROADCAST && wParam == PBT_APMRESUMESUSPEND) || msg == (uint)WM_AUTHENTICATE_START)
             {
@@ -205,7 +205,7 @@ namespace GalraRex
         }
 
         /// <summary>ウィンドウプロシージャのデリゲート. </summary>
-        private delegate int WndProcDelegate(nint hwnd, uint msg, uint wParam, int lParam);
+        private delegate int WndProcDelegate(IntPtr hwnd, uint msg, uint wParam, int lParam);
 
         /// <summary>
         /// フォーム初期化処理.
@@ -330,7 +330,7 @@ namespace GalraRex
             }
 
             // MD5を取得する
-            string strPasswdMD5 = cc.GetMD5ChecksumFromString(tbPasswd.Text.ToString());
+            string strPasswdMD5 = cc.GetMD5ChecksumFromString(tbPasswd.Text);
 
             // パスワード内容検索
             if (m_AccountAccessClass.IsRegisterdPasswdMD5(strPasswdMD5))
