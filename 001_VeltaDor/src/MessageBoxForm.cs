@@ -69,7 +69,7 @@ namespace VeltaDor
         {
             // && binds tighter than ||, so the authentication message closes the form whatever its
             // wParam, while a power broadcast closes it only on resume.
-            if (msg == WM_POWERBROADCAST && wParam == PBT_APMRESUMESUSPEND || (long)msg == this.WM_AUTHENTICATE_START)
+            if (msg == WM_POWERBROADCAST && wParam == PBT_APMRESUMESUSPEND || msg == this.WM_AUTHENTICATE_START)
             {
                 this.DialogResult = DialogResult.Abort;
                 this.Close(); // Sleep Phone hack

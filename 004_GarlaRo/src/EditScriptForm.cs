@@ -99,7 +99,7 @@ namespace GarlaRo
             // サスペンドから復帰したとき、または認証開始時には
             // タスクリストの保存確認をせずに閉じる
             if (msg == WM_POWERBROADCAST && wParam == PBT_APMRESUMESUSPEND
-                || (long)msg == WM_AUTHENTICATE_START)
+                || msg == WM_AUTHENTICATE_START)
             {
                 // Abort tells the caller that the form was closed by resume or by authentication
                 // starting, not by the user. No save prompt is shown on this path.
@@ -127,7 +127,7 @@ namespace GarlaRo
             // The pointer is only valid while the delegate it came from stays alive, which is why
             // wndProc is kept in a field rather than a local.
             wndProcPtr = Marshal.GetFunctionPointerForDelegate(
-                              (Delegate)wndProc);
+                              wndProc);
             // SetWindowLong returns the previous window procedure. It is stored in oldWndProc so
             // that WndProc can hand every message on to it.
             oldWndProc = SetWindowLong(
@@ -234,7 +234,7 @@ namespace GarlaRo
                 // Call, GPS, result report, unlock and power-off may each appear only once in a
                 // script. Their add buttons stay disabled while a step with that ID is in the
                 // list.
-                switch (v.SubItems[1].Text.ToString())
+                switch (v.SubItems[1].Text)
                 {
                     case "60":  // 電話
                         bTel = false;
@@ -489,7 +489,7 @@ namespace GarlaRo
             //-----------------------------------------------------------------
             // 保存して有るスクリプトを取得する
             //-----------------------------------------------------------------
-            if (cbScriptList.Text.ToString().Length == 0)
+            if (cbScriptList.Text.Length == 0)
             {
                 return;
             }
@@ -517,7 +517,7 @@ namespace GarlaRo
             // ファイル名作成
             string strFileName = Path.Combine(
                                 cc.GetScriptFolder(),
-                                cbScriptList.Text.ToString() + ".ass");
+                                cbScriptList.Text + ".ass");
 
             ArrayList alSaveList = new ArrayList();
 
@@ -561,7 +561,7 @@ namespace GarlaRo
                 listViewTask.Items.Add(li);
             }
             // The loaded name is recorded only after every line has been added.
-            m_strFileName = cbScriptList.Text.ToString();
+            m_strFileName = cbScriptList.Text;
             SetTaskListStatus(false);
         }
         /// <summary>
@@ -572,7 +572,7 @@ namespace GarlaRo
             //-----------------------------------------------------------------
             // タスクリストを保存します
             //-----------------------------------------------------------------
-            string name = cbScriptList.Text.ToString();
+            string name = cbScriptList.Text;
 
             // An empty name or one that IsFileName rejects is refused before any file path is
             // built.
@@ -598,8 +598,8 @@ namespace GarlaRo
             {
                 // Each step is written as "ID;option", which is the same format the load code
                 // splits.
-                alSaveList.Add(li.SubItems[1].Text.ToString() + ";"
-                        + li.SubItems[3].Text.ToString());
+                alSaveList.Add(li.SubItems[1].Text + ";"
+                        + li.SubItems[3].Text);
             }
 
             if (!cc.SaveScriptFile(strFileName,
@@ -614,7 +614,7 @@ namespace GarlaRo
             }
             MessageBox.Show(
                 string.Format(Properties.Resources.SaveSuccess,
-                    cbScriptList.Text.ToString()),
+                    cbScriptList.Text),
                 Properties.Resources.Save,
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Asterisk,
@@ -635,17 +635,17 @@ namespace GarlaRo
         private void btnDelScript_Click(object sender, EventArgs e)
         {
             // 名前を設定していなければこの処理を抜ける
-            if (cbScriptList.Text.ToString().Length == 0) return;
+            if (cbScriptList.Text.Length == 0) return;
 
             // ファイル名作成
             string strFileName = Path.Combine(
                                 cc.GetScriptFolder(),
-                                cbScriptList.Text.ToString() + ".ass");
+                                cbScriptList.Text + ".ass");
 
             // The file is removed only after the user confirms with Yes.
             DialogResult dr = MessageBox.Show(
                                     string.Format(Properties.Resources.IsDeleteScript,
-                                                cbScriptList.Text.ToString()),
+                                                cbScriptList.Text),
                                     Properties.Resources.DeleteScript,
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question,
@@ -800,11 +800,11 @@ namespace GarlaRo
         {
             // インデックスに入っているIDを取得
             string strID = listViewTask.Items[listViewTask.SelectedIndices[0]]
-                                                .SubItems[1].Text.ToString();
+                                                .SubItems[1].Text;
 
             string Option =
                             listViewTask.Items[listViewTask.SelectedIndices[0]]
-                                                .SubItems[3].Text.ToString();
+                                                .SubItems[3].Text;
             //-----------------------------------------------------------------
             // ファイル削除時の処理
             //-----------------------------------------------------------------

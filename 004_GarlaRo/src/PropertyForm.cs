@@ -101,7 +101,7 @@ namespace GarlaRo
         {
             // サスペンドから復帰したとき、または認証開始時にはAbortで閉じる
             if (msg == WM_POWERBROADCAST && wParam == PBT_APMRESUMESUSPEND
-                || (long)msg == WM_AUTHENTICATE_START)
+                || msg == WM_AUTHENTICATE_START)
             {
                 this.DialogResult = DialogResult.Abort;
                 this.Close();
