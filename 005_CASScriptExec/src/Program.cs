@@ -52,7 +52,7 @@ namespace CASScriptExec
             HTCommonClass htCommonClass = new HTCommonClass();
             SMCommonClass smCommonClass = new SMCommonClass();
 
-            ArrayList lst = new System.Collections.ArrayList();
+            ArrayList lst = new ArrayList();
             if (!htCommonClass.LoadScriptFile(strScriptPath, ref lst))
             {
                 return;
@@ -150,7 +150,7 @@ namespace CASScriptExec
                         htCommonClass.PlayDebugSound("GPS.wav");
                         String[] strTimeSplit = strCommandSplit[1].Split('=');
                         int nTime = 30;
-                        try { nTime = Convert.ToInt32(strTimeSplit[1].ToString()); }
+                        try { nTime = Convert.ToInt32(strTimeSplit[1]); }
                         catch (Exception) { }
                         DebugTxt(0, 0, "**** GPS取得スレッド起動 *****");
                         GPSThreadClass gpsThreadClass = new GPSThreadClass();
@@ -181,7 +181,7 @@ namespace CASScriptExec
                         String[] strFileName = strCommandSplit[1].Split('=');
                         if (strFileName.Length == 2)
                         {
-                            htCommonClass.PlaySoundFile(strFileName[1], !false);
+                            htCommonClass.PlaySoundFile(strFileName[1], true);
                         }
                         lst[nCnt] = "-50;";
                         break;
@@ -205,11 +205,11 @@ namespace CASScriptExec
                         }
                         lst[nCnt] = "-51;";
                         break;
-                    // 通信電波OFF
+                    // 発信
                     case 60:
                         lst[nCnt] = "-60;";
                         break;
-                    // 強制パワーオフ
+                    // 結果送信
                     case 70:
                         htCommonClass.PlayDebugSound("SendResult.wav");
                         lst[nCnt] = "-70;";
@@ -262,7 +262,7 @@ namespace CASScriptExec
                         }
                         Obbetia.SystemLibNet.Api.SysPowerOff();
                         break;
-                    // 強制パワーオフ
+                    // 結果送信
                     case 70:
                         htCommonClass.SaveScriptFile(strFilePath, ref lst);
                         // スクリプト結果SIA送信前にHTIDとID抽出
@@ -313,33 +313,33 @@ namespace CASScriptExec
 
             DebugTxt(0, 0, "オートパワーオフ禁止");
             Obbetia.SystemLibNet.Api.SysDisableAPO();
-            string[] result60itemlist;
-            string[] sec30itemlist;
+            string[] strToDoFiles;
+            string[] strSecFiles;
             try
             {
                 do
                 {
                     smCommonClass.SendPreAnsSMtoHT();
-                    result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
-                    sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
-                    if (result60itemlist.Length > 0)
+                    strToDoFiles = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
+                    strSecFiles = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
+                    if (strToDoFiles.Length > 0)
                     {
-                        ScriptRun(result60itemlist[0]);
+                        ScriptRun(strToDoFiles[0]);
                     }
                     else if (File.Exists(htCommonClass.GetLocalScriptToDoFilePath()))
                     {
                         ScriptRun(htCommonClass.GetLocalScriptToDoFilePath());
                     }
-                    else if (sec30itemlist.Length > 0)
+                    else if (strSecFiles.Length > 0)
                     {
                         // .todoファイルに変更して実行
-                        string strScriptPath = Path.Combine(Path.GetDirectoryName(sec30itemlist[0]), Path.GetFileNameWithoutExtension(sec30itemlist[0]) + ".ToDo");
-                        File.Move(sec30itemlist[0], strScriptPath);
+                        string strScriptPath = Path.Combine(Path.GetDirectoryName(strSecFiles[0]), Path.GetFileNameWithoutExtension(strSecFiles[0]) + ".ToDo");
+                        File.Move(strSecFiles[0], strScriptPath);
                         ScriptRun(strScriptPath);
                     }
-                    result60itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
-                    sec30itemlist = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
-                } while (result60itemlist.Length > 0 || sec30itemlist.Length > 0);
+                    strToDoFiles = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.ToDo");
+                    strSecFiles = Directory.GetFiles(htCommonClass.GetSecuritySMFolder(), "*.sec");
+                } while (strToDoFiles.Length > 0 || strSecFiles.Length > 0);
 
                 if (htCommonClass.GetLASSStatus() == 1)
                 {
