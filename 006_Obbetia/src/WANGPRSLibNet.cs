@@ -1763,8 +1763,7 @@ namespace Obbetia
             {
                 imsi = "";
                 int ret = WANGPRSLibNet.Def.WAN_ERROR_FAIL;
-                // The buffer is 256 bytes, the value of Def.MaxImsiLength, written out directly.
-                byte[] data = new byte[256];
+                byte[] data = new byte[WANGPRSLibNet.Def.MaxImsiLength];
                 int length = data.Length;
                 ret = WANGPRSLibNet.NativeMethods.WANGetIMSI(data, ref length);
                 if (ret == WANGPRSLibNet.Def.WAN_ERROR_SUCCESS)
@@ -1783,9 +1782,8 @@ namespace Obbetia
             {
                 telephoneNumber = "";
                 int ret = WANGPRSLibNet.Def.WAN_ERROR_FAIL;
-                // The buffer is 256 bytes, the value of Def.MaxTelephoneNumber. The result is
-                // trimmed of zero padding like the IMEI.
-                byte[] data = new byte[256];
+                // The result is trimmed of zero padding like the IMEI.
+                byte[] data = new byte[WANGPRSLibNet.Def.MaxTelephoneNumber];
                 int length = data.Length;
                 ret = WANGPRSLibNet.NativeMethods.WANGetTelNum(data, ref length);
                 if (ret == WANGPRSLibNet.Def.WAN_ERROR_SUCCESS)
@@ -2284,7 +2282,7 @@ namespace Obbetia
                     // Milliseconds and day of week are dropped. A zero year, month or day from the
                     // module makes the DateTime constructor throw ArgumentOutOfRangeException,
                     // even though the native call succeeded.
-                    received = new DateTime((int)t.wYear, (int)t.wMonth, (int)t.wDay, (int)t.wHour, (int)t.wMinute, (int)t.wSecond);
+                    received = new DateTime(t.wYear, t.wMonth, t.wDay, t.wHour, t.wMinute, t.wSecond);
   
                     // Get message data
                     if (dataLength > 0)
