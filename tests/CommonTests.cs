@@ -7,7 +7,7 @@ using HTCommonClass = GarlaRo::RalsaRa.HTCommonClass;
 
 namespace Tests
 {
-    /// <summary>The rules of RalsaRa.HTCommonClass that the jobs rest on, as GarlaRo compiles it.</summary>
+    /// <summary>The rules of RalsaRa.HTCommonClass that the programs rest on, as GarlaRo compiles it.</summary>
     public class CommonTests
     {
         readonly HTCommonClass cc = new HTCommonClass();
