@@ -291,10 +291,10 @@ namespace ObvaZa
         {
             for (int i = 0; i < m_dataArray.Count; i++)
             {
-                string dataArray = m_dataArray[i].ToString().ToLower();
+                string strLowerData = m_dataArray[i].ToString().ToLower();
 
                 // 元のリストからそのユーザーを検索 
-                if (dataArray.IndexOf(strUserName.ToLower()) != -1)
+                if (strLowerData.IndexOf(strUserName.ToLower()) != -1)
                 {
                     // 見つかったら、パスワードを入れ替える。 
                     string[] pArray;
@@ -332,10 +332,10 @@ namespace ObvaZa
         {
             for (int i = 0; i < m_dataArray.Count; i++)
             {
-                string dataArray = m_dataArray[i].ToString().ToLower();
+                string strLowerData = m_dataArray[i].ToString().ToLower();
 
                 // 元のリストからそのユーザーを検索 
-                if (dataArray.IndexOf(strUserName.ToLower()) != -1)
+                if (strLowerData.IndexOf(strUserName.ToLower()) != -1)
                 {
                     // 見つかったら、カードを入れ替える。 
                     string[] pArray;
